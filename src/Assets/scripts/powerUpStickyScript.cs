@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class powerUpStickyScript : MonoBehaviour
+{
+    private paddleScript pScript;
+    GameObject paddleObject;
+    public AudioClip impact;
+    bool doOnce = true;
+	// Use this for initialization
+	void Start ()
+    {
+        paddleObject = GameObject.Find("Paddle");
+        pScript = paddleObject.GetComponent<paddleScript>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    void OnCollisionEnter(Collision col)
+    {
+        if (doOnce == true)
+        {
+            doOnce = false;
+            GetComponent<AudioSource>().PlayOneShot(impact);
+            GetComponent<Renderer>().enabled = false;
+            Destroy(gameObject, impact.length);
+            pScript.EnableSticky();
+        }
+    }
+}
