@@ -21,6 +21,7 @@ public class gameOverScript : MonoBehaviour {
         {
             Application.LoadLevel("highScores");
             counter = 0;
+            persistentValues.score = 0; // the next game starts from 0, high score or not
         }
 
         if (persistentValues.newHighScore && !done)
