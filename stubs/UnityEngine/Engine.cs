@@ -121,11 +121,15 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         const string file = "PlayerPrefs.txt";
+        static Dictionary<string, string> saved;
 
+        // Read once, then every change is written through to the file.
         static Dictionary<string, string> Saved()
         {
-            if (!File.Exists(file)) return new Dictionary<string, string>();
-            return File.ReadAllLines(file).Select(l => l.Split('\t', 2)).ToDictionary(p => p[0], p => p[1]);
+            if (saved == null) saved = File.Exists(file)
+                ? File.ReadAllLines(file).Select(l => l.Split('\t', 2)).ToDictionary(p => p[0], p => p[1])
+                : new Dictionary<string, string>();
+            return saved;
         }
 
         public static string GetString(string key)
@@ -143,8 +147,7 @@ namespace UnityEngine
 
         public static void SetString(string key, string value)
         {
-            Dictionary<string, string> saved = Saved();
-            saved[key] = value;
+            Saved()[key] = value;
             File.WriteAllLines(file, saved.Select(p => p.Key + "\t" + p.Value));
         }
 

@@ -82,7 +82,8 @@ namespace UnityEngine
             Console.WriteLine("scene " + name);
             scenes[name]();
             Awake();
-            foreach (MonoBehaviour b in Behaviours()) b.Call("OnLevelWasLoaded", scenes.Keys.ToList().IndexOf(name));
+            int index = scenes.Keys.ToList().IndexOf(name);
+            foreach (MonoBehaviour b in Behaviours()) b.Call("OnLevelWasLoaded", index);
             // Unity starts them before any input or collision can reach the new scene.
             Awake();
             Start();
