@@ -126,6 +126,14 @@ public class GameTests
         Assert.EndsWith("sound brickImpact\nscene Level 2\n", shown);
         Assert.Equal(30, persistentValues.score);
         Assert.Equal(1, PlayerPrefs.GetInt("levelUnlocked1"));
+
+        // A long frame, when the next level is due, opens it once.
+        NewRun();
+        Play("click ButtonLevel1\n" + BreakFive + "frames 20\n" + BreakHard + BreakHard + "frames 55");
+        Time.timeScale = 20;
+        PlayerLoop.Frame();
+        Assert.Equal(2, paddleScript.level);
+        Assert.Equal(0, PlayerPrefs.GetInt("levelUnlocked2"));
     }
 
     [Fact]

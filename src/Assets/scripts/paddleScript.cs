@@ -267,8 +267,9 @@ public class paddleScript : MonoBehaviour {
 
                
 
-        if (showLevelComplete == true)
+        if (showLevelComplete == true && showLevelCompleteCounter == 0)
         {
+            showLevelCompleteCounter++;
             StartCoroutine(nextLevelwithAd());
         }
 
