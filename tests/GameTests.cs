@@ -1,5 +1,5 @@
-// Plays the game through the example, on the lines a player types: one test a job of ../shared/jobs.md,
-// then the rules the jobs rest on. The player loop is one per process, so the tests run one at a time.
+// Plays the game through the example, on the lines a player types: one test for each thing a player
+// can do, then the rules those rest on. The player loop is one per process, so the tests run one at a time.
 using System;
 using System.IO;
 using System.Linq;
