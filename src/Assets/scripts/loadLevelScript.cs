@@ -39,30 +39,30 @@ public class loadLevelScript : MonoBehaviour {
         // store all unlocked levels on disk
         for (int i = 0; i < persistentValues.levelUnlocked.Length; i++)
         {
-            int I = 0;
-            if (persistentValues.levelUnlocked[i] == true) I = 1;
-            PlayerPrefs.SetInt("levelUnlocked" + i, I);
+            int unlocked = 0;
+            if (persistentValues.levelUnlocked[i] == true) unlocked = 1;
+            PlayerPrefs.SetInt("levelUnlocked" + i, unlocked);
         }
     }
     public void LoadLevel ()
     {
         Transform gO_Transform = GetComponentInParent<Transform>();
-        string Temp = "ButtonLevel";
-        int length = 0;
+        string buttonPrefix = "ButtonLevel";
+        int levelIndex = 0;
         
         for (int i = 0; i < 50; i++)
         {
-            if (((Temp + (i + 1).ToString()).Equals(gO_Transform.name)))
+            if (((buttonPrefix + (i + 1).ToString()).Equals(gO_Transform.name)))
             {
-                length = i;
+                levelIndex = i;
                 break;
             }
         }
 
-        if (persistentValues.levelUnlocked[length])
+        if (persistentValues.levelUnlocked[levelIndex])
         {
-            paddleScript.LevelToLoad(length + 1);
-            Application.LoadLevel("Level " + (length + 1).ToString());
+            paddleScript.LevelToLoad(levelIndex + 1);
+            Application.LoadLevel("Level " + (levelIndex + 1).ToString());
         }
 
         
