@@ -127,7 +127,7 @@ public class paddleScript : MonoBehaviour {
                 }
             }
         
-            scoreCounter =  00;
+            scoreCounter = 0;
             while (scoreCounter < 10)
             {
                 if (persistentValues.score > persistentValues.highScore[scoreCounter])
@@ -154,7 +154,7 @@ public class paddleScript : MonoBehaviour {
     {
         if (Time.timeScale == 0) return;
 
-        if (flagtoCheckForBricks == true) Die();
+        if (flagtoCheckForBricks == true) CheckForBricks();
 
         if (enableExpand == true)
         {
@@ -396,7 +396,7 @@ public class paddleScript : MonoBehaviour {
                                        transform.position + new Vector3(0f, 5f, 0f),
                                        Quaternion.identity);
         attachExtraBall2.GetComponent<Rigidbody>().isKinematic = false;
-        attachExtraBall2.GetComponent<Rigidbody>().AddForce(-0.2f * ballSpeed, ballSpeed, 0f); ;
+        attachExtraBall2.GetComponent<Rigidbody>().AddForce(-0.2f * ballSpeed, ballSpeed, 0f);
         extraBallCount++;
         }
     }
@@ -460,7 +460,7 @@ public class paddleScript : MonoBehaviour {
 
     }
 
-    void Die ()
+    void CheckForBricks ()
     {
         if (GameObject.FindGameObjectsWithTag("Brick").Length <= 0)
         {
