@@ -240,7 +240,7 @@ public class paddleScript : MonoBehaviour {
                 || touch)
             {
                 // stats
-                persistentValues.numberOfBallLauches++;
+                persistentValues.numberOfBallLaunches++;
 
                 attachBall.GetComponent<Rigidbody>().isKinematic = false;
                 if (persistentValues.speedModifier == 0)

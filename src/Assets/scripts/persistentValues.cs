@@ -3,7 +3,7 @@ using UnityEngine;
 public class persistentValues : MonoBehaviour {
     public static int score = 0;
     public static int life = 3;
-    public static int cCount = 3; // coin count
+    public static int coinCount = 3;
     public static int levelToDisplay = 1;
     public static int[] highScore = new int[10];
     public static int[] highLevel = new int[10];
@@ -12,7 +12,7 @@ public class persistentValues : MonoBehaviour {
     public static int speedModifier = 0; // 0 is normal, 1 is fast
     public static bool showLevel = true;
     public static bool newHighScore = false;    
-    public static int numberOfBallLauches = 0;
+    public static int numberOfBallLaunches = 0;
 
 	void Start () {
 	}
