@@ -9,12 +9,6 @@ public class highScoreScript : MonoBehaviour {
 
 	void Awake ()
     {
-
-
-        Transform[] transforms = GetComponentsInChildren<Transform>();
-        GameObject viewPort = GameObject.Find("ViewportHighScores");
-        ScrollRect sr = viewPort.GetComponent<ScrollRect>();
-       
         NumberOfHighScores();
     }
 	
